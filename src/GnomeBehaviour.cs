@@ -132,12 +132,11 @@ public class GnomeBehaviour : MonoBehaviour {
 	
 	bool PlayerWithinVisionCone()
 	{
-		// Both bearings are measured on the XZ plane from world +Z, ignoring height. The allowed
-		// difference is perceptionConeAngle degrees.
-		float angleForward = Vector2.Angle(Vector2.up, new Vector2(transform.forward.x, transform.forward.z));
-		float angleToPlayer = Vector2.Angle(Vector2.up, new Vector2(player.position.x, player.position.z) - new Vector2(transform.position.x, transform.position.z));
+		// The angle between the flat forward and the flat direction to the player, on the XZ plane
+		// ignoring height. The allowed angle is perceptionConeAngle degrees.
+		float angleToPlayer = Vector2.Angle(new Vector2(transform.forward.x, transform.forward.z), new Vector2(player.position.x, player.position.z) - new Vector2(transform.position.x, transform.position.z));
 		
-		if(Mathf.Abs(Mathf.DeltaAngle(angleForward, angleToPlayer)) <= perceptionConeAngle)
+		if(angleToPlayer <= perceptionConeAngle)
 		{
 			return true;
 		}

@@ -207,12 +207,11 @@ public class PlaceholderAI : MonoBehaviour {
 	
 	//Some more supporting functions
 	bool PlayerWithinVisionCone() {
-		// Both headings are unsigned angles from +z, ranging from 0 to 180, so the left and right
-		// sides mirror each other. perceptionConeAngle is half the cone width.
-		float playerAngle = Vector2.Angle(Vector2.up, new Vector2(transform.forward.x, transform.forward.z));
-		float angleToPlayer = Vector2.Angle(Vector2.up, new Vector2(player.position.x, player.position.z) - new Vector2(transform.position.x, transform.position.z) );
+		// The unsigned angle, 0 to 180, between the flat forward and the flat direction to the
+		// player, so left and right count alike. perceptionConeAngle is half the cone width.
+		float angleToPlayer = Vector2.Angle(new Vector2(transform.forward.x, transform.forward.z), new Vector2(player.position.x, player.position.z) - new Vector2(transform.position.x, transform.position.z) );
 
-		if (Mathf.Abs(Mathf.DeltaAngle(playerAngle, angleToPlayer))<=perceptionConeAngle) {
+		if (angleToPlayer<=perceptionConeAngle) {
 			return true;
 		}
 

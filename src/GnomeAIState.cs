@@ -1,0 +1,7 @@
+public enum GnomeAIState {
+	Idle,
+	SearchingWaypoint,
+	FollowingWaypoints,
+	RunningToPlayer,
+	Fighting
+}
