@@ -207,8 +207,8 @@ public class GnomeAI : MonoBehaviour {
 			else {
 				//if empty waypoints and no waypoint idling and not fighting -> just finished waypoint route -> finding new waypoint
 				//on fresh gnomes
-				if (state == GnomeAIState.Idle) {
-					// A new gnome in Idle with no path clears blocks and heads for the camp.
+				if (state == GnomeAIState.SearchingWaypoint) {
+					// A gnome that has reached the waypoint it searched for clears blocks and heads for the camp.
 					OnEnterWaypointNetwork();
 				}
 

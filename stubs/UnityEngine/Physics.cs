@@ -68,9 +68,13 @@ namespace UnityEngine {
 					Vector3 omin, omax, tmin, tmax;
 					if (other.isTrigger || other.transform.root == transform.root || Physics.Ignored(this, other)) continue;
 					if (!other.Bounds(out omin, out omax) || Physics.Overlap(min, max, omin, omax)) continue;
+					// The box swept from here to the target, so a fast move can't pass through
 					Bounds(target, out tmin, out tmax);
+					tmin[axis] = Mathf.Min(tmin[axis], min[axis]);
+					tmax[axis] = Mathf.Max(tmax[axis], max[axis]);
 					if (!Physics.Overlap(tmin, tmax, omin, omax)) continue;
-					target[axis] = pos[axis] + (delta > 0 ? omin[axis] - max[axis] : omax[axis] - min[axis]);
+					float stop = pos[axis] + (delta > 0 ? omin[axis] - max[axis] : omax[axis] - min[axis]);
+					target[axis] = delta > 0 ? Mathf.Min(target[axis], stop) : Mathf.Max(target[axis], stop);
 					flags |= axis != 1 ? CollisionFlags.Sides : delta > 0 ? CollisionFlags.Above : CollisionFlags.Below;
 				}
 				pos = target;
