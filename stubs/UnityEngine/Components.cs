@@ -123,7 +123,7 @@ namespace UnityEngine {
 
 		internal void RootMotion() {
 			CharacterController controller = GetComponent<CharacterController>();
-			if (enabled && speed > 0 && controller != null) controller.Move(transform.forward * GetFloat("Speed") * Time.deltaTime);
+			if (enabled && speed > 0 && controller != null && GetFloat("Speed") != 0) controller.Move(transform.forward * GetFloat("Speed") * Time.deltaTime);
 		}
 	}
 }
