@@ -17,7 +17,6 @@ namespace UnityEngine {
 			colors = new Dictionary<string, Color>(source.colors);
 		}
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.black; }
 	}
 
 	public class Renderer : Component {

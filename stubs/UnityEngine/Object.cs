@@ -18,11 +18,6 @@ namespace UnityEngine {
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate(Object original) {
-			Transform t = original is Component ? ((Component)original).transform : ((GameObject)original).transform;
-			return Instantiate(original, t.position, t.rotation);
-		}
-
 		/// <summary>
 		/// Clones the whole hierarchy of original with its components and their fields; references that
 		/// point inside the original point into the clone. The clone joins the scene and is awoken.
@@ -91,7 +86,6 @@ namespace UnityEngine {
 			if (!ReferenceEquals(obj, null)) Engine.destroyQueue.Add(obj);
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) {
 			foreach (GameObject g in Engine.objects.ToArray()) {
 				foreach (Component c in g.components) {

@@ -104,14 +104,12 @@ namespace UnityEngine {
 	}
 
 	public class FixedJoint : Component {
-		public Rigidbody connectedBody;
 	}
 
 	public struct RaycastHit {
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct ContactPoint {
@@ -123,7 +121,6 @@ namespace UnityEngine {
 	public class Collision {
 		public Collider collider { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public static class LayerMask {
