@@ -89,6 +89,8 @@ public static class Scenes {
 		Gnome("GnomeShooter", 0, -3, 180, GnomeFightStyle.Shooter, false);
 		Gnome("GnomeFar", -14, -24, 180, GnomeFightStyle.Smart, false);
 		Gnome("GnomePlaceholder", 4, -4, 270, GnomeFightStyle.Smart, true);
+		// Past the ground's edge: it drops out of the world
+		Gnome("GnomePlaceholderOverPit", -110, 0, 90, GnomeFightStyle.Smart, true);
 
 		// The finish line lies ahead across the path; the ending runs along its forward
 		GameObject finish = Make("FinishLine", null, new Vector3(0, 0, 16));
