@@ -146,7 +146,7 @@ public static class Scenes {
 		movement.backwardSpeed = -2;
 		movement.strafeSpeed = 3;
 		movement.controller = controller;
-		// A tap jumps about 0.8 high; held, the jump grows to about 2.5
+		// A tap jumps about 0.94 high; held, the jump grows to about 2.03
 		movement.minimumJumpPower = 4;
 		movement.maximumJumpPower = 7;
 		movement.jumpSensitivityMultiplier = 15;

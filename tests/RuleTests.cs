@@ -202,3 +202,23 @@ public class VisionConeRules {
 		Assert.Equal(seen, Play.Field<bool>(sight, "seesPlayer"));
 	}
 }
+
+/// <summary>
+/// Where the player comes back after a death: the last spot it stood on the ground.
+/// </summary>
+public class RespawnRules {
+
+	[Fact]
+	public void RunningOffTheEdgeRespawnsOnTheGround () {
+		Play.Start("Game");
+		PlayerStats stats = Play.Player;
+		// Turned to face -x, it runs off the ground's edge at x = -100 and falls below the world floor
+		Play.Run("wait 0.5", "axis Mouse X -14500", "wait 1", "axis Mouse X 0", "axis Vertical 1", "wait 25.2", "axis Vertical 0", "wait 6");
+		Assert.True(stats.isDead);
+		// Back about 9.4 s after the edge, and a second later still standing
+		Play.Wait(4.5f);
+		Assert.False(stats.isDead);
+		Assert.Equal(0, stats.transform.position.y, 3);
+		Assert.InRange(stats.transform.position.x, -100.35f, -100);
+	}
+}

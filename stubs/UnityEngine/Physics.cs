@@ -31,11 +31,6 @@ namespace UnityEngine {
 		internal override Vector3 HalfSize() { return size / 2; }
 	}
 
-	public class SphereCollider : Collider {
-		public float radius = 0.5f;
-		internal override Vector3 HalfSize() { return Vector3.one * radius; }
-	}
-
 	public class CapsuleCollider : Collider {
 		public float radius = 0.5f, height = 2;
 		internal override Vector3 HalfSize() { return new Vector3(radius, Mathf.Max(height / 2, radius), radius); }
@@ -53,12 +48,12 @@ namespace UnityEngine {
 		public bool isGrounded { get; private set; }
 		public CollisionFlags collisionFlags { get; private set; }
 
-		/// <summary>Moves along y, then x, then z, stopping on the non-trigger colliders outside its own hierarchy.</summary>
+		/// <summary>Moves along x, then z, then y, stopping on the non-trigger colliders outside its own hierarchy; isGrounded tells whether the last, downward step stopped on one.</summary>
 		public CollisionFlags Move(Vector3 motion) {
 			if (!enabled) return CollisionFlags.None;
 			CollisionFlags flags = CollisionFlags.None;
 			Vector3 pos = transform.position;
-			foreach (int axis in new[] { 1, 0, 2 }) {
+			foreach (int axis in new[] { 0, 2, 1 }) {
 				float delta = motion[axis];
 				if (delta == 0) continue;
 				Vector3 min, max, target = pos;
@@ -114,7 +109,6 @@ namespace UnityEngine {
 
 	public struct ContactPoint {
 		public Vector3 point { get; internal set; }
-		public Collider thisCollider { get; internal set; }
 		public Collider otherCollider { get; internal set; }
 	}
 
@@ -221,8 +215,8 @@ namespace UnityEngine {
 					} else if (entered && (a.attachedRigidbody != null || b.attachedRigidbody != null)) {
 						Vector3 point = (new Vector3(Mathf.Max(amin.x, bmin.x), Mathf.Max(amin.y, bmin.y), Mathf.Max(amin.z, bmin.z))
 							+ new Vector3(Mathf.Min(amax.x, bmax.x), Mathf.Min(amax.y, bmax.y), Mathf.Min(amax.z, bmax.z))) / 2;
-						Message(a, "OnCollisionEnter", new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, thisCollider = a, otherCollider = b } } });
-						Message(b, "OnCollisionEnter", new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, thisCollider = b, otherCollider = a } } });
+						Message(a, "OnCollisionEnter", new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, otherCollider = b } } });
+						Message(b, "OnCollisionEnter", new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, otherCollider = a } } });
 					}
 				}
 			}
