@@ -100,6 +100,11 @@ public static class Scenes {
 
 		Lamp("Lamp", new Vector3(2, 2.5f, 6), 0);
 		Lamp("LampLater", new Vector3(-2, 2.5f, 10), 1);
+		// A fire's light of its own, as its glow sets the intensity that a lamp's flicker sets
+		Light fire = Make("Fire", null, new Vector3(-3, 1, 8)).AddComponent<Light>();
+		fire.intensity = 1;
+		fire.range = 4;
+		fire.gameObject.AddComponent<FireGlowBehaviour>();
 
 		// Snapped to (-2, 0.25, 5.25) on start
 		GameObject prop = Make("Prop", null, new Vector3(-2.1f, 0.37f, 5.2f));
@@ -130,8 +135,7 @@ public static class Scenes {
 
 	//	P L A Y E R
 	/// <summary>
-	/// The player, named and tagged "Player", with everything on layer 2 (Ignore Raycast) so the
-	/// sight and ground rays pass through it.
+	/// The player, named and tagged "Player", on the default layer.
 	/// </summary>
 	static void Player (Transform damageVisual, Transform slashVisual) {
 		GameObject player = Make("Player", null, Vector3.zero);
@@ -155,7 +159,6 @@ public static class Scenes {
 		stats.damageVisual = damageVisual;
 		stats.modelPrefab = Engine.MakePrefab(Model(null, slashVisual)).transform;
 		stats.thisModel = Model(player.transform, slashVisual).transform;
-		Layer(player, 2);
 	}
 
 	// The model that the ragdoll and the respawn swap: animator, ragdoll, health orb, arm and blade
@@ -187,7 +190,6 @@ public static class Scenes {
 		PlayerCombat combat = blade.AddComponent<PlayerCombat>();
 		combat.slashVisual = slashVisual;
 		combat.attackCooldown = 0.5f;
-		Layer(model, 2);
 		return model;
 	}
 
@@ -312,12 +314,6 @@ public static class Scenes {
 		return bone.transform;
 	}
 
-	static void Layer (GameObject root, int layer) {
-		foreach (Transform child in root.GetComponentsInChildren<Transform>()) {
-			child.gameObject.layer = layer;
-		}
-	}
-
 	static Waypoint Point (Transform pathfinding, string name, float x, float z) {
 		return Make(name, pathfinding, new Vector3(x, 0, z)).AddComponent<Waypoint>();
 	}
@@ -327,7 +323,7 @@ public static class Scenes {
 		b.connectedWaypoints.Add(a);
 	}
 
-	// A lamp that comes on at the given game state, flickering and glowing
+	// A lamp that comes on at the given game state and flickers
 	static void Lamp (string name, Vector3 position, int state) {
 		GameObject lamp = Make(name, null, position);
 		Light light = lamp.AddComponent<Light>();
@@ -337,7 +333,6 @@ public static class Scenes {
 		LampFlicker flicker = lamp.AddComponent<LampFlicker>();
 		flicker.flickerAmount = 0.05f;
 		flicker.flickerFrequency = 1;
-		lamp.AddComponent<FireGlowBehaviour>();
 	}
 
 	// A spawned effect: particles with their material, and a fading light when fadeTime is set

@@ -14,8 +14,16 @@ public class FireGlowBehaviour : MonoBehaviour {
 	/// </summary>
 	private Vector3 randomPositionVariance, flickerSpeeds;
 	
+	// The light's own intensity, range and spot, which the pulse and wobble swing around
+	private float baseIntensity, baseRange;
+	private Vector3 basePosition;
+	
 	void Start ()
 	{
+		baseIntensity = light.intensity;
+		baseRange = light.range;
+		basePosition = transform.position;
+		
 		randomPositionVariance = new Vector3(
 			Random.Range(-maximumPositionalVariance, maximumPositionalVariance),
 		 	Random.Range(-maximumPositionalVariance, maximumPositionalVariance),
@@ -34,19 +42,18 @@ public class FireGlowBehaviour : MonoBehaviour {
 		if(!Convenience.GameIsPaused())
 		{
 			// The fractional part of time × frequency maps onto one sine period, so the pulse
-			// repeats frequency times per second. The result is added every frame rather than
-			// assigned.
-			light.intensity += intensityPulseAmount * (Mathf.Sin(Mathf.Lerp(0, 2 * Mathf.PI, 
+			// repeats frequency times per second.
+			light.intensity = baseIntensity + intensityPulseAmount * (Mathf.Sin(Mathf.Lerp(0, 2 * Mathf.PI, 
 			           (Time.time*intensityPulseFrequency) - Mathf.Floor((Time.time*intensityPulseFrequency))
 		     )) * 2);
 		
-			light.range += rangePulseAmount * (Mathf.Sin(Mathf.Lerp(0, 2 * Mathf.PI, 
+			light.range = baseRange + rangePulseAmount * (Mathf.Sin(Mathf.Lerp(0, 2 * Mathf.PI, 
 				(Time.time*rangePulseFrequency) -  Mathf.Floor((Time.time*rangePulseFrequency))
 				)) * 2);
 		
 			// Each axis wobbles at its own speed of 0.5 to 2 cycles per second, scaled by that
 			// axis's random offset.
-			transform.position += new Vector3(
+			transform.position = basePosition + new Vector3(
 				randomPositionVariance.x * (Mathf.Sin(Mathf.Lerp(0, 2 * Mathf.PI, 
 					(Time.time*flickerSpeeds.x) - Mathf.Floor((Time.time*flickerSpeeds.x))
 				 )) * 2),

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 //There's three (or four) main states that a Gnome can be in:
 //Idle - just standing there doing nothing
@@ -116,10 +117,10 @@ public class GnomeAI : MonoBehaviour {
 		float rangeTolerance = 0.1f;
 		Waypoint waypoint = null;
 		while (waypoint == null) {
-			// The result replaces blockedWaypoints, so waypoints blocked earlier by TryNewWaypoint
-			// are forgotten here.
-			blockedWaypoints = pathfinding.GetWaypointsOfWrongHeight(transform.position.y, rangeTolerance);
-			waypoint = pathfinding.FindClosestWaypoint(transform.position, blockedWaypoints);
+			// Waypoints blocked by TryNewWaypoint are left out too, unless no other of this height is left.
+			List<Waypoint> wrongHeight = pathfinding.GetWaypointsOfWrongHeight(transform.position.y, rangeTolerance);
+			waypoint = pathfinding.FindClosestWaypoint(transform.position, wrongHeight.Union(blockedWaypoints).ToList())
+				?? pathfinding.FindClosestWaypoint(transform.position, wrongHeight);
 			rangeTolerance += 0.2f;
 		}
 
@@ -298,8 +299,9 @@ public class GnomeAI : MonoBehaviour {
 		//check if still a sight to player (may got lost after pathing to him)
 		//if not: start new pathing
 		Vector3 direction = player.position - transform.position;
-		// Anything hit between gnome and player counts as lost sight and starts a new path.
-		if (Physics.Raycast(transform.position + transform.up, direction, direction.magnitude)) {
+		// Anything but the player hit between gnome and player counts as lost sight and starts a new path.
+		RaycastHit hit;
+		if (Physics.Raycast(transform.position + transform.up, direction, out hit, direction.magnitude) && hit.collider.transform.root != player) {
 			StartPathingToPlayer();
 		}
 

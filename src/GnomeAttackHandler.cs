@@ -36,7 +36,7 @@ public class GnomeAttackHandler : MonoBehaviour {
 			
 			// The damage window opens 0.5 s after Attack. With the default 1.0 s duration, that
 			// covers the last half second.
-			if(currentAttackTime <= attackDuration - 0.5f) isDamaging = true;
+			else if(currentAttackTime <= attackDuration - 0.5f) isDamaging = true;
 		}
 		
 		else if(currentAttackTime > 0)

@@ -85,8 +85,9 @@ public class GnomeBehaviour : MonoBehaviour {
 				if(PlayerWithinVisionCone())
 				{
 					Ray ray = new Ray(transform.position + eyePosition, Vector3.Normalize(player.position + eyePosition - (transform.position + eyePosition)) * distance);
-					// Any hit along the line counts as blocked sight.
-					if(Physics.Raycast(ray, distance))
+					RaycastHit hit;
+					// Any hit along the line but the player's own colliders counts as blocked sight.
+					if(Physics.Raycast(ray, out hit, distance) && hit.collider.transform.root != player)
 					{
 						if(seesPlayer)
 						{

@@ -32,8 +32,6 @@ public class LampFlicker : MonoBehaviour {
 					}
 					else { //Failed the chance to flicker
 						flickering=false; //turn flickering off
-						// Only the 'off' branch restores the intensity. A run of flicker phases
-						// keeps building on the drifted value.
 						light.intensity = originalIntensity; //reset the brightness to 100%
 						currentPhaseDuration = Random.Range(0.5f,1f); //give a duration to the phase
 					}
@@ -42,7 +40,7 @@ public class LampFlicker : MonoBehaviour {
 
 			if (flickering) { //If flickering is on...
 				//Flicker using sine by combining the amount of flicker with a sine function returning a value between 0 and 1 depending on the game's time 
-				light.intensity += flickerAmount * Mathf.Sin(Mathf.Lerp(0,2*Mathf.PI, Time.time * flickerFrequency - Mathf.Floor(Time.time * flickerFrequency)));
+				light.intensity = originalIntensity + flickerAmount * Mathf.Sin(Mathf.Lerp(0,2*Mathf.PI, Time.time * flickerFrequency - Mathf.Floor(Time.time * flickerFrequency)));
 			}
 		}
 	}

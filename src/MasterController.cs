@@ -84,9 +84,9 @@ public class MasterController : MonoBehaviour {
 				guiMaster.SetCurrentMenu(_MENU_OPTIONS); //Swaps to the options menu
 			}
 
-			// Resuming with the button does not relock the cursor, unlike resuming with Escape.
 			if (GUI.Button(ButtonRect(4),"RESUME GAME")) { //Resume game button....
 				gameIsPaused=false;  //Duh it resumes the game lol
+				Screen.lockCursor=true; //Lock the cursor again for gameplay
 			}
 			
 			if (GUI.Button(ButtonRect(3),"SAVE AND QUIT")) { //Save and quit button...

@@ -109,6 +109,7 @@ public class PlaceholderAI : MonoBehaviour {
 				
 				if (controller.isGrounded) { //Define logic for controller when it's grounded
 					lastGroundedPos = transform.position; //keep track of the last known ground position
+					currentYSpeed = Mathf.Max(currentYSpeed, 0); //Standing on the ground, so a fall starts from rest
 					// Spawn is captured on the first grounded frame. Because Vector3.zero marks it
 					// as unset, a gnome grounded exactly at the origin would re-capture its spawn.
 					if (spawnPoint == Vector3.zero) { //Keeps track of its origin
@@ -179,8 +180,9 @@ public class PlaceholderAI : MonoBehaviour {
 		if (playerDist<=perceptionRange) { //If within a chosen range
 			//Check if within field vision, etc
 			if (PlayerWithinVisionCone()) {
-				//Check if any objects are blocking the line of sight
-				if (Physics.Raycast(new Ray(transform.position+eyePosition, Vector3.Normalize(player.position+eyePosition-(transform.position+eyePosition))*playerDist), playerDist)) { //If something is in the way
+				//Check if any objects are blocking the line of sight, the player's own colliders aside
+				RaycastHit hit;
+				if (Physics.Raycast(new Ray(transform.position+eyePosition, Vector3.Normalize(player.position+eyePosition-(transform.position+eyePosition))*playerDist), out hit, playerDist) && hit.collider.transform.root != player) { //If something is in the way
 					if (seesPlayer) { //But we were perceving it before...
 						seesPlayer = false; //No more of this perception
 						lostPlayer = true; //We lost the player this frame

@@ -141,10 +141,10 @@ public class PlayerMovement : MonoBehaviour {
 							moveDirection.y += Time.deltaTime * jumpSensitivityMultiplier;
 						}
 						else {
-							currentJumpPower = maximumJumpPower;
 							// Adds only the part of this frame's step that still fits below the
 							// cap, so total boost never passes maximumJumpPower.
-							moveDirection.y += currentJumpPower + Time.deltaTime * jumpSensitivityMultiplier - maximumJumpPower;
+							moveDirection.y += maximumJumpPower - currentJumpPower;
+							currentJumpPower = maximumJumpPower;
 						}
 					}
 					

@@ -45,8 +45,13 @@ public class SaveLoad {
 			Stream data = File.Open (filePath, FileMode.Open);
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new VersionDeserializationBinder();
-			toLoad = (SaveData)bf.Deserialize(data);
-			data.Close();
+			// A save that can't be read still lets go of the file
+			try {
+				toLoad = (SaveData)bf.Deserialize(data);
+			}
+			finally {
+				data.Close();
+			}
 			
 			// Debug mode always starts at the spawn point and ignores the saved position.
 			if (Convenience.GetIsDebugMode()) {

@@ -194,7 +194,11 @@ public class JobTests {
 	[Fact]
 	public void GnomeAIWalksAndHunts () {
 		Play.Start("Game");
-		GnomeAI far = Play.Get<GnomeAI>("GnomeFar");
+		GnomeAI far = Play.Get<GnomeAI>("GnomeFar"), smart = Play.Get<GnomeAI>("GnomeSmart");
+		// A wall between the smart gnome and its nearest waypoint: stuck, it blocks that one and takes another
+		BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+		wall.transform.position = new Vector3(-4.5f, 1, -1);
+		wall.size = new Vector3(1, 2, 4);
 		Play.Wait(3);
 		GnomeBehaviour aggressive = Play.Get<GnomeBehaviour>("GnomeAggressive");
 		Assert.Equal(GnomeAIState.Fighting, aggressive.GetComponent<GnomeAI>().GetState());
@@ -206,6 +210,7 @@ public class JobTests {
 		for (int i = 0; i < 40 && far.GetState() != GnomeAIState.Idle; i++) Play.Wait(1);
 		Play.Near(new Vector3(6, 0, -20), far.transform.position, 0.5f);
 		Assert.Equal(0, far.GetComponent<GnomeBehaviour>().running);
+		Assert.NotEqual(GnomeAIState.SearchingWaypoint, smart.GetState());
 	}
 
 	// 10. Half a second into the gnome's attack its weapon hurts the player it touches, once
@@ -214,6 +219,14 @@ public class JobTests {
 		Play.Start("Game");
 		Animator gnome = Play.Get<Animator>("GnomeAggressive");
 		PlayerStats stats = Play.Player;
+		// An attack that ends without a hit leaves the weapon harmless
+		Transform far = Play.Find("GnomeFar");
+		far.GetComponentInChildren<GnomeAttackHandler>().Attack();
+		Play.Wait(1.1f);
+		stats.transform.position = far.position + far.forward;
+		Play.Wait(0.1f);
+		Assert.Equal(100, stats.health);
+		stats.transform.position = Vector3.zero;
 		int frames = 0;
 		while (!gnome.GetBool("attacking") && frames++ < 300) Play.Frame();
 		int attacked = frames;
@@ -256,6 +269,10 @@ public class JobTests {
 		Play.Wait(1);
 		Assert.Equal(1, gnome.running);
 		Assert.InRange(Mathf.DeltaAngle(0, gnome.transform.eulerAngles.y), -3, 3);
+		// Carried over the edge after standing a while, it falls from rest
+		gnome.transform.position = new Vector3(-110, 0, -4);
+		Play.Wait(0.5f);
+		Assert.InRange(gnome.transform.position.y, -3, -1);
 		gnome.transform.position = new Vector3(4, -100.5f, -4);
 		Play.Wait(0.1f);
 		Assert.Null(GameObject.Find("GnomePlaceholder"));
@@ -292,21 +309,31 @@ public class JobTests {
 		Assert.True(Engine.Quitting);
 	}
 
-	// 15. Lamps light from the game state in the ambient colour and flicker and glow; hit lights fade
+	// 15. Lamps light from the game state in the ambient colour and flicker; fires glow in place; hit lights fade
 	[Fact]
 	public void Lights () {
 		Play.Start("Game");
+		// Always flickering, so its intensity moves
+		Play.Get<LampFlicker>("Lamp").flickerChance = 1;
 		Play.Wait(0.5f);
 		Light lamp = Play.Get<Light>("Lamp"), later = Play.Get<Light>("LampLater");
 		Assert.True(lamp.enabled);
 		Assert.Equal(RenderSettings.ambientLight.ToString(), lamp.color.ToString());
 		Assert.False(later.enabled);
 		float first = lamp.intensity;
-		Assert.NotEqual(new Vector3(2, 2.5f, 6), lamp.transform.position);
 		Play.Master.gameState = 1;
 		Play.Wait(0.2f);
 		Assert.True(later.enabled);
 		Assert.NotEqual(first, lamp.intensity);
+		// The fire swings around its own brightness and spot and drifts from neither
+		Light fire = Play.Get<Light>("Fire");
+		float wobble = 2 * Play.Field<Vector3>(fire.GetComponent<FireGlowBehaviour>(), "randomPositionVariance").magnitude;
+		for (int i = 0; i < 60; i++) {
+			Play.Frame();
+			Assert.InRange(fire.intensity, 0.9f, 1.1f);
+			Play.Near(new Vector3(-3, 1, 8), fire.transform.position, wobble);
+		}
+		Assert.NotEqual(new Vector3(-3, 1, 8), fire.transform.position);
 		// The slash's light fades over 0.3 s
 		Play.Run("hold Attack", "wait 0.15");
 		Assert.InRange(Play.Get<Light>("SlashVisual").intensity, 0.4f, 0.6f);

@@ -155,6 +155,9 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
 			return Raycast(new Ray(origin, direction), maxDistance, layerMask);
 		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		}
 		/// <summary>The nearest collider of the mask along the ray; one the ray starts inside is not hit.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
 			return Cast(ray.origin, Vector3.zero, ray.direction, out hitInfo, maxDistance, layerMask);
