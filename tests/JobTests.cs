@@ -208,9 +208,11 @@ public class JobTests {
 		for (int i = 0; i < 10 && far.GetState() != GnomeAIState.FollowingWaypoints; i++) Play.Wait(1);
 		Assert.True(far.GetComponent<GnomeBehaviour>().running > 0);
 		for (int i = 0; i < 40 && far.GetState() != GnomeAIState.Idle; i++) Play.Wait(1);
+		// A gnome idling there first makes it jump as it arrives
+		for (int i = 0; i < 60 && far.transform.position.y > 0; i++) Play.Frame();
 		Play.Near(new Vector3(6, 0, -20), far.transform.position, 0.5f);
 		Assert.Equal(0, far.GetComponent<GnomeBehaviour>().running);
-		Assert.NotEqual(GnomeAIState.SearchingWaypoint, smart.GetState());
+		Assert.True(smart.transform.position.x > -3, "smart gnome at " + smart.transform.position);
 	}
 
 	// 10. Half a second into the gnome's attack its weapon hurts the player it touches, once
