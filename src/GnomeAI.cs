@@ -133,7 +133,9 @@ public class GnomeAI : MonoBehaviour {
 	private void StartWalkingToCampPoint() {
 		state = GnomeAIState.FollowingWaypoints;
 		
-		Waypoint closestWaypoint = pathfinding.FindClosestWaypoint(transform.position, blockedWaypoints);
+		// With every waypoint blocked, the nearest one is taken all the same.
+		Waypoint closestWaypoint = pathfinding.FindClosestWaypoint(transform.position, blockedWaypoints)
+			?? pathfinding.FindClosestWaypoint(transform.position);
 		
 		SetPath(pathfinding.PathToWaypointOfType(closestWaypoint, WaypointType.WaitHere).ToVectors());
 		

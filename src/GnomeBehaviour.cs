@@ -38,6 +38,9 @@ public class GnomeBehaviour : MonoBehaviour {
 						
 			verticalSpeed -= Convenience.gravity * Time.deltaTime;
 			controller.Move(transform.up * verticalSpeed * Time.deltaTime);
+			// Standing on the ground, so a fall starts from rest
+			if(controller.isGrounded)
+				verticalSpeed = Mathf.Max(verticalSpeed, 0);
 			
 			// Clearing the flag once the attack state is entered stops the attack from
 			// retriggering.

@@ -213,6 +213,10 @@ public class JobTests {
 		Play.Near(new Vector3(6, 0, -20), far.transform.position, 0.5f);
 		Assert.Equal(0, far.GetComponent<GnomeBehaviour>().running);
 		Assert.True(smart.transform.position.x > -3, "smart gnome at " + smart.transform.position);
+		// Carried over the edge from the ground, it falls from rest
+		far.transform.position = new Vector3(-110, 0, -20);
+		Play.Wait(0.5f);
+		Assert.InRange(far.transform.position.y, -3, -1);
 	}
 
 	// 10. Half a second into the gnome's attack its weapon hurts the player it touches, once

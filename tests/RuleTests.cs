@@ -184,6 +184,39 @@ public class FightStyleRules {
 }
 
 /// <summary>
+/// A gnome walled in until it has blocked every waypoint, then freed to fight the player.
+/// </summary>
+public class StuckGnomeRules {
+
+	[Fact]
+	public void WithEveryWaypointBlockedItStillHeadsForTheCamp () {
+		Play.Start("Game");
+		Transform gnome = Play.Find("GnomeFar"), player = Play.Find("Player");
+		GnomeAI ai = gnome.GetComponent<GnomeAI>();
+		// The player waits far off, out of every gnome's sight
+		player.position = new Vector3(50, 0, 50);
+		List<GameObject> walls = new List<GameObject>();
+		foreach (Vector3 side in new[] { Vector3.forward, -Vector3.forward, Vector3.right, -Vector3.right }) {
+			BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+			wall.transform.position = gnome.position + side * 0.8f + Vector3.up;
+			wall.size = new Vector3(side.x == 0 ? 3 : 0.5f, 3, side.z == 0 ? 3 : 0.5f);
+			walls.Add(wall.gameObject);
+		}
+		// Stuck for two minutes, it has blocked all seven waypoints; it is freed as its stuck count starts over
+		Play.Wait(120);
+		for (int i = 0; i < 100 && Play.Field<int>(ai, "stuckEventCount") != 0; i++) Play.Wait(0.1f);
+		walls.ForEach(GameObject.Destroy);
+		player.position = gnome.position + gnome.forward * 2;
+		for (int i = 0; i < 60 && ai.GetState() != GnomeAIState.Fighting; i++) Play.Frame();
+		// The player dies, and the gnome takes a path to the camp
+		Play.Player.Damage(1000);
+		Play.Frame();
+		List<Vector3> path = Play.Field<List<Vector3>>(ai, "waypoints");
+		Assert.Equal(new Vector3(6, 0, -20), path[path.Count - 1]);
+	}
+}
+
+/// <summary>
 /// A gnome sees a player within range ahead of it, not one straight behind it.
 /// </summary>
 public class VisionConeRules {
