@@ -43,12 +43,12 @@ public class GnomeControlScript : MonoBehaviour {
 		
 		else
 		{
-			// "Speed" takes running and "Direction" takes strafing, despite the local names.
-			float v = GetComponent<GnomeBehaviour>().strafing;
-			float h = GetComponent<GnomeBehaviour>().running;
+			// "Speed" takes running and "Direction" takes strafing.
+			float direction = GetComponent<GnomeBehaviour>().strafing;
+			float speed = GetComponent<GnomeBehaviour>().running;
 			
-			anim.SetFloat("Speed", h);			
-			anim.SetFloat("Direction", v);
+			anim.SetFloat("Speed", speed);			
+			anim.SetFloat("Direction", direction);
 			anim.speed = animSpeed;
 			currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 			
