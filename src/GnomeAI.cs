@@ -234,15 +234,15 @@ public class GnomeAI : MonoBehaviour {
 			}
 
 			//raycast ahead to detect blocking gnomes
-			float verticalRange = 1f;
-			Vector3 rayDirection = transform.forward * verticalRange;
+			float forwardRange = 1f;
+			Vector3 rayDirection = transform.forward * forwardRange;
 			Vector3 rayOrigin = transform.position + transform.up;
 			
 			Ray ray = new Ray(rayOrigin, rayDirection);
 			RaycastHit hit;
 			// The fourth argument is a layer mask, but NameToLayer returns a layer index, so it is
 			// read here as a bit mask of layers.
-			if (Physics.Raycast(ray, out hit, verticalRange, LayerMask.NameToLayer("IgnoreRaycast"))) {
+			if (Physics.Raycast(ray, out hit, forwardRange, LayerMask.NameToLayer("IgnoreRaycast"))) {
 				OnGnomeBlocked(hit.collider.gameObject);
 			}
 			
