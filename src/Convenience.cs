@@ -98,7 +98,7 @@ public static class Convenience {
 	/// Switches each body's collider with the ragdoll; bodies are woken when it goes on and put to
 	/// sleep when it goes off.
 	/// </summary>
-	public static void ToggeRagdoll(GameObject target, bool ragdollOn) {
+	public static void ToggleRagdoll(GameObject target, bool ragdollOn) {
 		foreach (Rigidbody body in target.GetComponentsInChildren<Rigidbody>()) {
 			// A body may have no collider of its own
 			if (body.collider != null) {

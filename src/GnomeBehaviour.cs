@@ -163,7 +163,7 @@ public class GnomeBehaviour : MonoBehaviour {
 			
 			// The controller, animator and main collider are switched off first so they do not
 			// fight the ragdoll physics.
-			Convenience.ToggeRagdoll(rootTransform.gameObject, true);
+			Convenience.ToggleRagdoll(rootTransform.gameObject, true);
 			Convenience.ToggleGravity(rootTransform.gameObject, true);
 			
 			Collider[] colliders = gameObject.GetComponentsInChildren<Collider>();

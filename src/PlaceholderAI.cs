@@ -242,7 +242,7 @@ public class PlaceholderAI : MonoBehaviour {
 			collider.enabled = false; //and not use colliders
 
 			//Death actions
-			Convenience.ToggeRagdoll(rootTransform.gameObject, true); //enable ragdoll
+			Convenience.ToggleRagdoll(rootTransform.gameObject, true); //enable ragdoll
 			Convenience.ToggleGravity (rootTransform.gameObject, true); //enable physics on the ragdoll
 
 			foreach (Collider col in gameObject.GetComponentsInChildren<Collider>()) { //Worth having?

@@ -85,7 +85,7 @@ public class PlayerStats : MonoBehaviour {
 		isDead = true;
 	    GetComponentInChildren<Animator>().enabled = false;
 		Convenience.ToggleRigidKinematics(gameObject, false);
-		Convenience.ToggeRagdoll(gameObject, true);
+		Convenience.ToggleRagdoll(gameObject, true);
 		Convenience.ToggleGravity(gameObject, true);
 		Convenience.GetMaster().DamageVisual(1.0f);
 		Convenience.GetMaster().GetComponent<GUIHandler>().FadeOut(Color.red, 5f, false);
